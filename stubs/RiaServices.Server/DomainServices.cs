@@ -61,7 +61,7 @@ namespace System.ServiceModel.DomainServices.Hosting
                 var result = typeof(DomainServiceHttpModule).GetMethod("Query", BindingFlags.NonPublic | BindingFlags.Static)
                     .MakeGenericMethod(query.ElementType).Invoke(null, new object[] { service, query, context.Request });
                 context.Response.ContentType = "application/json";
-                context.Response.Write(new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(result));
+                context.Response.Write(new JavaScriptSerializer().Serialize(result));
             }
             context.ApplicationInstance.CompleteRequest();
         }
