@@ -53,7 +53,8 @@ namespace System.Windows
                 Console.WriteLine(element.GetType().Name + ": " + rows.Count + " rows");
                 for (int i = start; i < Math.Min(start + 10, rows.Count); i++)
                 {
-                    Console.WriteLine(i + ": " + string.Join(" ", rows[i].GetType().GetProperties().Select(p => p.Name + "=" + p.GetValue(rows[i]))));
+                    var row = rows[i];
+                    Console.WriteLine(i + ": " + string.Join(" ", row.GetType().GetProperties().Select(p => p.Name + "=" + p.GetValue(row))));
                 }
             }
             element.Children.ForEach(child => Show(child, start));
